@@ -1,0 +1,7 @@
+namespace ZalriLio.SqlSourceControl.Client.Reflection
+{
+    internal interface ISqlSourceControlDiscoverer
+    {
+        GetClientResult Discover(IResultHandler handler);
+    }
+}

@@ -1,0 +1,10 @@
+namespace ZalriLio.SqlSourceControl.Client.Reflection
+{
+    public enum SqlSourceControlLoadResultType
+    {
+        NotInstalled,
+        Installed,
+        UnsupportedVersion,
+        ErrorLoading
+    }
+}

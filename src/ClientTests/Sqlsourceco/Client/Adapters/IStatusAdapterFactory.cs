@@ -1,0 +1,9 @@
+using ZalriLio.SOCCompareInterface;
+
+namespace ZalriLio.SqlSourceControl.Client.Adapters
+{
+    internal interface IStatusAdapterFactory
+    {
+        ISOCCompareStatus Create(IStatusCallbacks statusCallbacks);
+    }
+}

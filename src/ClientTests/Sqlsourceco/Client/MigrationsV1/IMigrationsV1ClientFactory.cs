@@ -1,0 +1,9 @@
+using ZalriLio.SOCCompareInterface;
+
+namespace ZalriLio.SqlSourceControl.Client.MigrationsV1
+{
+    internal interface IMigrationsV1ClientFactory
+    {
+        MigrationsV1Client Create(ISOCCompareLink compareLink);
+    }
+}
