@@ -1,0 +1,14 @@
+// Stand-in for SQL Source Control's compare interface (ZalriLio.SOCCompareInterface), which the product ships:
+// only the members that ZalriLio.SqlSourceControl.Client calls, in the forms it calls them.
+namespace ZalriLio.SOCCompareInterface
+{
+    public interface ISOCCompareLinkedDatabase
+    {
+        string ServerAndInstanceName { get; }
+        string DatabaseName { get; }
+        ISOCCompareLocation ScriptsLocation { get; }
+        bool MigrationsEnabled { get; }
+        bool MigrationsSupported { get; }
+        ISOCCompareLocation MigrationsLocation { get; }
+    }
+}
