@@ -28,7 +28,7 @@ namespace ZalriLio.SqlSourceControl.Client.Reflection
             {
                 if (exportedType.IsSealed && exportedType.GetInterface(typeof(T).Name) != null)
                 {
-                    return (T)(GetConstructorInfo(exportedType).Invoke(new object[] { }));
+                    return (T)GetConstructorInfo(exportedType).Invoke(new object[] { });
                 }
             }
             return default(T);
@@ -58,7 +58,7 @@ namespace ZalriLio.SqlSourceControl.Client.Reflection
             }
             catch (ReflectionTypeLoadException e)
             {
-                return e.Types.Where((x => x != null));
+                return e.Types.Where(x => x != null);
             }
         }
     }

@@ -42,10 +42,10 @@ namespace ZalriLio.SqlSourceControl.Client.Version1
 
             var scriptsLocation = isocLocation == null
                 ? null : new ScriptsFolderLocation(isocLocation.ToXml(), isocLocation.GetDescription());
-            var migrationsLocations = migrationsLocation == null
+            var migrationsV1Location = migrationsLocation == null
                 ? null : new MigrationsV1FolderLocation(migrationsLocation.ToXml(), migrationsLocation.GetDescription());
 
-            return new CustomRepositoryDialogResult(hasValue, scriptsLocation, migrationsLocations);
+            return new CustomRepositoryDialogResult(hasValue, scriptsLocation, migrationsV1Location);
         }
     }
 }
